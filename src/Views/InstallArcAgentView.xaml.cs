@@ -32,6 +32,14 @@ namespace ArcSetup.Views
         }
 
         /// <summary>
+        /// Starts the install steps each time the page is shown.
+        /// </summary>
+        private void InstallAgentWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            ((InstallArcAgentViewModel)DataContext).LoadInstallArcAgent();
+        }
+
+        /// <summary>
         /// The callback runs only when the value actually changes. Setting the same status twice in
         /// a row raises no second announcement. A retry must pass through another status (for
         /// example Loading) before Failure is announced again.
