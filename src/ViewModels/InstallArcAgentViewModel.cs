@@ -25,7 +25,7 @@ namespace ArcSetup.ViewModels
 
         private readonly string agentPackageUrl;
         private readonly Func<Task<bool>>[] steps;
-        private readonly CheckStatus?[] statuses = new CheckStatus?[6];
+        private readonly CheckStatus?[] statuses = new CheckStatus?[statusNames.Length];
         private Task run = Task.CompletedTask;
 
         public CheckStatus? SystemReqStatus { get { return statuses[0]; } }
